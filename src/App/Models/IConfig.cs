@@ -1,0 +1,11 @@
+using System;
+
+namespace TestPlugin.App.Models
+{
+    public interface IConfig
+    {
+        Guid MachineId { get; set; }
+
+        bool EnableAdvancedLogging { get; set; }
+    }
+}
