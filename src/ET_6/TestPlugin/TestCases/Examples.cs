@@ -19,8 +19,6 @@ using Resto.Front.Api.Extensions;
 using Resto.Front.Api.UI;
 using Serilog;
 using TestPlugin.App.Extensions;
-using TestPlugin.Extensions;
-using TestPlugin.TestCases.Sams;
 
 namespace TestPlugin.TestCases.Examples
 {
