@@ -21,6 +21,11 @@ namespace TestPlugin.Tests
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "testplugin-" + Guid.NewGuid());
 
+        public LibraryTests()
+        {
+            TestFront.WaitForCacheClean(NewCache());
+        }
+
         private ICache<TestCacheObject> NewCache() =>
             new CacheBuilder().SetFolderPath(_folder).SetRegionName("region").GetCache<TestCacheObject>();
 
