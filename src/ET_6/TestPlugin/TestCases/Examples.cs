@@ -120,7 +120,7 @@ namespace TestPlugin.TestCases.Examples
                                                                                                                .Where(item => item.Type == UserType.Staff);
 
                                                                                       File.WriteAllText(
-                                                                                                        $"{checkETPath}\\Список сотрудников.json",
+                                                                                                        Path.Combine(checkETPath, "Список сотрудников.json"),
                                                                                                         JsonConvert.SerializeObject(
                                                                                                                                     users,
                                                                                                                                     setting));
@@ -151,7 +151,7 @@ namespace TestPlugin.TestCases.Examples
                                                                                       var products = PluginContext.Operations.GetAllProducts();
 
                                                                                       File.WriteAllText(
-                                                                                                        $"{checkETPath}\\Список блюд.json",
+                                                                                                        Path.Combine(checkETPath, "Список блюд.json"),
                                                                                                         JsonConvert.SerializeObject(
                                                                                                                                     products,
                                                                                                                                     setting));

@@ -146,7 +146,7 @@ namespace TestPlugin.TestCases.Examples
 			try
 			{
 				Log.Information("{Text}: {@Object}", name, obj);
-				File.WriteAllText(path + "\\" + name + ".json", JsonConvert.SerializeObject(obj, settings));
+				File.WriteAllText(Path.Combine(path, name + ".json"), JsonConvert.SerializeObject(obj, settings));
 			}
 			catch (Exception e)
 			{
