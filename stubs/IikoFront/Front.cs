@@ -110,10 +110,11 @@ namespace IikoFront
             }
             catch (ReflectionTypeLoadException e)
             {
+                // Типы, которые не загружаются (окна WPF под Mono), пропускаются.
                 types = e.Types.Where(type => type != null).ToArray();
             }
 
-            var pluginType = types.First(type => typeof(IFrontPlugin).IsAssignableFrom(type) && !type.IsAbstract);
+            var pluginType = types.First(type => type.IsClass && type.GetInterfaces().Contains(typeof(IFrontPlugin)));
             _plugin = (IFrontPlugin) Activator.CreateInstance(pluginType);
             Print($"Плагин {pluginType.FullName} запущен.");
         }

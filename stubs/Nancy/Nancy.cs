@@ -167,8 +167,21 @@ namespace Nancy
         {
             return AppDomain.CurrentDomain.GetAssemblies()
                 .SelectMany(LoadableTypes)
-                .Where(type => typeof(T).IsAssignableFrom(type) && type != typeof(T) && type.IsVisible && !type.IsAbstract)
+                .Where(type => IsSubclass<T>(type) && type.IsVisible && !type.IsAbstract)
                 .ToList();
+        }
+
+        private static bool IsSubclass<T>(Type type)
+        {
+            try
+            {
+                return type.IsSubclassOf(typeof(T));
+            }
+            catch (Exception)
+            {
+                // Тип, который не загружается (например, окно WPF под Mono), не модуль.
+                return false;
+            }
         }
 
         private static IEnumerable<Type> LoadableTypes(Assembly assembly)
