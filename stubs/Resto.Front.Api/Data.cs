@@ -1,3 +1,4 @@
+// Часть заглушки API iikoFront (Resto.Front.Api): только то, что вызывает плагин.
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;

@@ -1,3 +1,4 @@
+// Часть заглушки API iikoFront (Resto.Front.Api): только то, что вызывает плагин.
 using System;
 using Resto.Front.Api.Data.Cheques;
 using Resto.Front.Api.Data.Common;

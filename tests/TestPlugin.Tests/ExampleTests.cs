@@ -5,7 +5,6 @@ using System.Linq;
 using IikoFront;
 using Resto.Front.Api.Data.Kitchen;
 using Resto.Front.Api.Data.Orders;
-using Serilog;
 using TestPlugin.TestCases.Examples;
 using Xunit;
 
@@ -57,8 +56,7 @@ namespace TestPlugin.Tests
         {
             using (var front = new TestFront())
             {
-                var sink = new EventSink();
-                Log.Logger = new LoggerConfiguration().WriteTo.Sink(sink).CreateLogger();
+                var sink = EventSink.Capture();
                 OldExamples.SampleDelivery(_subscriptions);
                 OrderExamples.OrderChanged(_subscriptions);
                 DeliveryExamples.CatchingTransferDeliveryDrderToTimeToCookStatus(_subscriptions);
@@ -131,8 +129,7 @@ namespace TestPlugin.Tests
         {
             using (var front = new TestFront())
             {
-                var sink = new EventSink();
-                Log.Logger = new LoggerConfiguration().WriteTo.Sink(sink).CreateLogger();
+                var sink = EventSink.Capture();
                 KitchenScreenExamples.ChangeOrderSubscribeSafe(_subscriptions);
 
                 front.Run("order 1");

@@ -74,8 +74,7 @@ namespace TestPlugin.Tests
         [Fact]
         public void ExampleWorker_RunsWhileStarted()
         {
-            var sink = new EventSink();
-            Log.Logger = new LoggerConfiguration().WriteTo.Sink(sink).CreateLogger();
+            var sink = EventSink.Capture();
 
             using (var worker = new ExampleWorker(TimeSpan.FromMilliseconds(20)))
             {
@@ -142,6 +141,16 @@ namespace TestPlugin.Tests
     public class EventSink : ILogEventSink
     {
         public List<string> Messages { get; } = new List<string>();
+
+        /// <summary>
+        /// Направляет статический лог Serilog в новый сток.
+        /// </summary>
+        public static EventSink Capture()
+        {
+            var sink = new EventSink();
+            Log.Logger = new LoggerConfiguration().WriteTo.Sink(sink).CreateLogger();
+            return sink;
+        }
 
         public void Emit(LogEvent logEvent)
         {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using Serilog;
 using TestPlugin.TestCases.Examples;
 using Xunit;
 
@@ -13,13 +12,13 @@ namespace TestPlugin.Tests
     {
         private readonly Stack<IDisposable> _subscriptions = new Stack<IDisposable>();
 
-        private readonly EventSink _sink = new EventSink();
+        private readonly EventSink _sink;
 
         private readonly TestFront _front = new TestFront();
 
         public NancyTests()
         {
-            Log.Logger = new LoggerConfiguration().WriteTo.Sink(_sink).CreateLogger();
+            _sink = EventSink.Capture();
             NancyExamples.RunSelfHostServer(_subscriptions);
 
             _front.Run("order 1");

@@ -5,7 +5,6 @@ using System.Linq;
 using IikoFront;
 using Resto.Front.Api.Data.Orders;
 using Resto.Front.Api.Data.Payments;
-using Serilog;
 using TestPlugin.TestCases.Examples;
 using TestPlugin.TestCases.RT_72;
 using Xunit;
@@ -88,8 +87,7 @@ namespace TestPlugin.Tests
             using (var front = new TestFront())
             {
                 PaymentProcessorRegistrator.Run(_subscriptions);
-                var sink = new EventSink();
-                Log.Logger = new LoggerConfiguration().WriteTo.Sink(sink).CreateLogger();
+                var sink = EventSink.Capture();
                 var order = OpenOrder(front);
                 var input = new StringReader(string.Empty);
                 input.Dispose();
