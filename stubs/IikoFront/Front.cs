@@ -382,12 +382,12 @@ namespace IikoFront
 
         public IDisposable AddButtonToPluginsMenu(string caption, Action<(IViewManager viewManager, IReceiptPrinter printer)> callback)
         {
-            return AddButton(_menuButtons, (caption, arg => callback(arg)));
+            return AddButton(_menuButtons, (caption, callback));
         }
 
         public IDisposable AddButtonToOrderEditScreen(string caption, Action<(IOrder order, IOperationService os, IViewManager vm)> callback)
         {
-            return AddButton(_editButtons, (caption, arg => callback(arg)));
+            return AddButton(_editButtons, (caption, callback));
         }
 
         private IDisposable AddButton<T>(List<T> buttons, T button)
