@@ -23,6 +23,8 @@ namespace TestPlugin
             Bind<INotificationService>().ToMethod(context => Resto.Front.Api.PluginContext.Notifications);
 
             Bind<IPluginIntegrationService>().ToMethod(context => Resto.Front.Api.PluginContext.Integration);
+
+            Bind<ILicensingService>().ToMethod(context => Resto.Front.Api.PluginContext.Licensing);
         }
     }
 }

@@ -23,6 +23,8 @@ namespace TestPlugin
             Bind<INotificationService>().ToMethod(context => null);
 
             Bind<IPluginIntegrationService>().ToMethod(context => null);
+
+            Bind<ILicensingService>().ToMethod(context => null);
         }
     }
 }

@@ -25,7 +25,7 @@ using Resto.Front.Api.UI;
 
 namespace IikoFront
 {
-    public class Front : IOperationService, INotificationService, IPluginIntegrationService, IViewManager, IServiceProvider, ILog, IReceiptPrinter
+    public class Front : IOperationService, INotificationService, IPluginIntegrationService, IViewManager, IServiceProvider, ILog, IReceiptPrinter, ILicensingService
     {
         #region Fields
 
@@ -101,6 +101,7 @@ namespace IikoFront
             Resto.Front.Api.PluginContext.Notifications = this;
             Resto.Front.Api.PluginContext.Integration = this;
             Resto.Front.Api.PluginContext.Services = this;
+            Resto.Front.Api.PluginContext.Licensing = this;
 
             Type[] types;
 

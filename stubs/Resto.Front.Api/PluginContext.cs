@@ -25,6 +25,8 @@ namespace Resto.Front.Api
         public static IPluginIntegrationService Integration { get; set; }
 
         public static IServiceProvider Services { get; set; }
+
+        public static ILicensingService Licensing { get; set; }
     }
 
     /// <summary>

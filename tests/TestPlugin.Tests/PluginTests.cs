@@ -81,8 +81,10 @@ namespace TestPlugin.Tests
 
                 PluginContext.SetModule(new PluginNonContextModule());
                 Assert.Null(PluginContext.Operations);
+                Assert.Null(PluginContext.Licensing);
                 PluginContext.ResetModule();
                 Assert.Same(front.Front, PluginContext.Operations);
+                Assert.Same(front.Front, PluginContext.Licensing);
             }
         }
 
