@@ -524,7 +524,11 @@ namespace IikoFront
 
         public void DeleteOrderGuest(IOrder order, IOrderGuestItem guest, ICredentials credentials)
         {
-            Change(order.Id, item => item.Guests.RemoveAll(orderGuest => orderGuest.Id == guest.Id));
+            Change(order.Id, item =>
+            {
+                item.Guests.RemoveAll(orderGuest => orderGuest.Id == guest.Id);
+                item.Items.RemoveAll(orderItem => orderItem.GuestId == guest.Id);
+            });
         }
 
         public void AddClientToOrder(ICredentials credentials, IOrder order, IClient client)

@@ -35,11 +35,13 @@ namespace TestPlugin.Tests
                 Assert.Contains("[Sample] Ошибка", front.Run("menu Добавить гостя", "1\n"));
 
                 front.Run("order 1");
+                front.Run("add Чай");
                 var order = (Order) front.Front.GetOrders().Single();
                 Assert.Contains("Добавлен гость", front.Run("menu Добавить гостя", "1\nОльга\n"));
                 Assert.Equal(new[] { "Гость 1", "Ольга" }, order.Guests.Select(guest => guest.Name));
                 front.Run("menu Удалить гостя", "1\n1\n");
                 Assert.Equal("Ольга", order.Guests.Single().Name);
+                Assert.Equal(0m, order.ResultSum);
 
                 front.Run("menu Выгрузить список офиков");
                 var staff = File.ReadAllText(Data(front, "ET_5", "Список сотрудников.json"));
