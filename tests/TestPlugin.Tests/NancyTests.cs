@@ -47,14 +47,16 @@ namespace TestPlugin.Tests
             }
         }
 
-        private static string Count(string query) => Get("/orders?token=123" + query).Body.Split('\n')[2].Trim();
+        private static string Token => PluginContext.Config.AuthToken;
+
+        private static string Count(string query) => Get($"/orders?token={Token}" + query).Body.Split('\n')[2].Trim();
 
         [Fact]
         public void Orders_AnswerOpenTableOrdersFiltered()
         {
             var order = _front.Front.GetOrders().First();
 
-            var (status, body) = Get("/orders?token=123");
+            var (status, body) = Get($"/orders?token={Token}");
             Assert.Equal(HttpStatusCode.OK, status);
             Assert.Contains("\"status\": \"200\"", body);
             Assert.Contains("\"count\": \"1\"", body);
@@ -76,14 +78,14 @@ namespace TestPlugin.Tests
         public void Orders_RefuseBadRequests()
         {
             Assert.Equal((HttpStatusCode.Unauthorized, "Авторизационный токен не может быть пустым"), Get("/orders"));
-            Assert.Equal((HttpStatusCode.Unauthorized, "Авторизационный токен указан не верно"), Get("/orders?token=1"));
-            Assert.Equal((HttpStatusCode.BadRequest, "Value 'isClosed' is not correct[0,1]."), Get("/orders?token=123&isClosed=2"));
-            Assert.Equal((HttpStatusCode.BadRequest, "Value 'isBill' is not correct[0,1]."), Get("/orders?token=123&isBill=-2"));
+            Assert.Equal((HttpStatusCode.Unauthorized, "Авторизационный токен указан не верно"), Get("/orders?token=123"));
+            Assert.Equal((HttpStatusCode.BadRequest, "Value 'isClosed' is not correct[0,1]."), Get($"/orders?token={Token}&isClosed=2"));
+            Assert.Equal((HttpStatusCode.BadRequest, "Value 'isBill' is not correct[0,1]."), Get($"/orders?token={Token}&isBill=-2"));
             Assert.Equal(
                 (HttpStatusCode.BadRequest, "The 'dateFrom' cannot exceed the 'date_to'."),
-                Get("/orders?token=123&dateFrom=2030-01-01&dateTo=2020-01-01"));
+                Get($"/orders?token={Token}&dateFrom=2030-01-01&dateTo=2020-01-01"));
 
-            var (status, body) = Get("/orders?token=123&orderId=abc");
+            var (status, body) = Get($"/orders?token={Token}&orderId=abc");
             Assert.Equal(HttpStatusCode.InternalServerError, status);
             Assert.Contains(body, _sink.Messages);
         }
@@ -93,14 +95,14 @@ namespace TestPlugin.Tests
         {
             var closed = _front.Front.GetOrders().Single(order => order.Number == 2);
 
-            foreach (var path in new[] { "/v1/get_old_order?token=123&orderNum=2", "/add_guest?token=123&orderId=" + closed.Id })
+            foreach (var path in new[] { $"/v1/get_old_order?token={Token}&orderNum=2", $"/add_guest?token={Token}&orderId=" + closed.Id })
             {
                 var (status, body) = Get(path);
                 Assert.Equal(HttpStatusCode.OK, status);
                 Assert.Contains(closed.Id.ToString(), body);
             }
 
-            var (refusedStatus, refused) = Get("/v1/get_old_order?token=123&orderNum=1");
+            var (refusedStatus, refused) = Get($"/v1/get_old_order?token={Token}&orderNum=1");
             Assert.Equal(HttpStatusCode.InternalServerError, refusedStatus);
             Assert.Contains("не найден", refused);
         }
@@ -108,10 +110,10 @@ namespace TestPlugin.Tests
         [Fact]
         public void Requests_AreLoggedAndStopFreesPort()
         {
-            Get("/orders?token=123");
+            Get($"/orders?token={Token}");
 
             Assert.Contains(_sink.Messages, message => message.Contains("UserHostAddress: \"127.0.0.1\""));
-            Assert.Contains(_sink.Messages, message => message.Contains("/orders?token=123 responded 200"));
+            Assert.Contains(_sink.Messages, message => message.Contains($"/orders?token={Token} responded 200"));
 
             StopServer();
             var error = Assert.Throws<WebException>(() => Get("/orders"));

@@ -28,7 +28,8 @@ namespace TestPlugin.App.Helpers
             var config = new Config()
                          {
                              EnableAdvancedLogging = true,
-                             MachineId             = Guid.NewGuid()
+                             MachineId             = Guid.NewGuid(),
+                             AuthToken             = Guid.NewGuid().ToString("N")
                          };
 
             //Создаем файл конфигурации.

@@ -7,5 +7,7 @@ namespace TestPlugin.App.Models
         public bool EnableAdvancedLogging { get; set; }
 
         public Guid MachineId { get; set; }
+
+        public string AuthToken { get; set; }
     }
 }

@@ -7,5 +7,7 @@ namespace TestPlugin.App.Models
         Guid MachineId { get; set; }
 
         bool EnableAdvancedLogging { get; set; }
+
+        string AuthToken { get; set; }
     }
 }

@@ -43,7 +43,7 @@ namespace TestPlugin.TestCases.Examples
                 var authToken = (string) Request.Query.token;
                 if (authToken == null)
                     throw new UnauthorizedAccessException($"Авторизационный токен не может быть пустым");
-                if (authToken != "123")
+                if (authToken != PluginContext.Config.AuthToken)
                     throw new UnauthorizedAccessException($"Авторизационный токен указан не верно");
             }
         }
