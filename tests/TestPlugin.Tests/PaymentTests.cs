@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using IikoFront;
+using Resto.Front.Api.Data.Brd;
 using Resto.Front.Api.Data.Orders;
 using Resto.Front.Api.Data.Payments;
 using TestPlugin.TestCases.Examples;
@@ -108,6 +109,9 @@ namespace TestPlugin.Tests
                 PosExamples.PosLimitNotification(_subscriptions);
                 var order = OpenOrder(front);
 
+                Assert.DoesNotContain("Ошибка", front.Run("menu Добавить гостя", "\n"));
+                Assert.Empty(order.CustomerIds);
+
                 var output = front.Run("menu Добавить гостя", "1\n");
 
                 Assert.Same(front.Front.TryGetClientByPhone(null, "70000000001"), front.Front.GetClientById(order.CustomerIds.Single()));
@@ -138,6 +142,14 @@ namespace TestPlugin.Tests
                 var withoutCustomer = OpenOrder(front);
                 front.Run("pay Наличные", "y\n");
                 Assert.Equal("Наличные", withoutCustomer.Payments.Single().Type.Name);
+
+                var withoutEmail = OpenOrder(front);
+                var client = (Client) front.Front.TryGetClientByPhone(null, "70000000002");
+                client.Emails = new List<EmailDto>();
+                front.Front.AddClientToOrder(null, withoutEmail, client);
+                front.Run("pay Наличные", "y\n");
+                Assert.Equal(OrderStatus.Closed, withoutEmail.Status);
+                Assert.Null(((IikoCard51PaymentItemAdditionalData) withoutEmail.Payments.First().AdditionalData).Credential);
             }
         }
     }

@@ -264,6 +264,9 @@ namespace TestPlugin.TestCases.Examples
                                                                                {
                                                                                    IOrder order = GetOrder(arg.viewManager);
 
+                                                                                   if (order == null)
+                                                                                       return;
+
                                                                                    IClient client = PluginContext.Operations.TryGetClientByPhone(
                                                                                        PluginContext.Credentials,
                                                                                        "70000000001");
@@ -295,7 +298,7 @@ namespace TestPlugin.TestCases.Examples
                                                                 {
                                                                     Credential = phone.Emails
                                                                                       .FirstOrDefault(item => item.IsMain)
-                                                                                      .Value,
+                                                                                      ?.Value,
                                                                     SearchScope = IikoCard51SearchScope.Global
                                                                 };
 
@@ -329,7 +332,7 @@ namespace TestPlugin.TestCases.Examples
                                                      -1,
                                                      ButtonWidth.Short);
 
-            return orders[index];
+            return index < 0 ? null : orders[index];
         }
     }
 
