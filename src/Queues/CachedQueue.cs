@@ -29,7 +29,7 @@ namespace TestPlugin.App.Queues
         /// <param name="item"></param>
         public void Enqueue(T item)
         {
-            var ticks       = DateTime.Now.Ticks;
+            var ticks       = Math.Max(DateTime.Now.Ticks, Cache.GetKeys().Select(key => long.Parse(key)).DefaultIfEmpty().Max() + 1);
             var indexString = ticks.ToString();
 
             Cache.Set(indexString, item);

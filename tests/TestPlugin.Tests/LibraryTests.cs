@@ -69,6 +69,12 @@ namespace TestPlugin.Tests
             Assert.Equal("2", restarted.Dequeue().StringValue);
             Assert.Equal("3", restarted.Dequeue().StringValue);
             Assert.Null(restarted.Peek());
+
+            // Элемент, поставленный до перевода часов назад, остаётся первым.
+            NewCache().Set(DateTime.Now.AddHours(1).Ticks.ToString(), new TestCacheObject { StringValue = "4" });
+            restarted.Enqueue(new TestCacheObject { StringValue = "5" });
+            Assert.Equal("4", restarted.Dequeue().StringValue);
+            Assert.Equal("5", restarted.Dequeue().StringValue);
         }
 
         [Fact]
