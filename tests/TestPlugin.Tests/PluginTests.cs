@@ -91,9 +91,13 @@ namespace TestPlugin.Tests
         [Fact]
         public void Credentials_UnknownPinIsRefused()
         {
-            using (new TestFront(restaurant => restaurant.Users.ForEach(user => user.Pin = "123456")))
+            using (var front = new TestFront(restaurant => restaurant.Users.ForEach(user => user.Pin = "123456")))
             {
                 Assert.Throws<EntityNotFoundException>(() => PluginContext.Credentials);
+
+                var sink = EventSink.Capture();
+                front.Run("menu Создать клиента", "Пётр\n79990001122\n");
+                Until(() => sink.Messages.Any(message => message.StartsWith("Неудалось добавить гостя к заказу")));
             }
         }
 

@@ -344,11 +344,11 @@ namespace TestPlugin.TestCases.Examples
                                PluginContext.Operations.AddButtonToPluginsMenu("Создать клиента", CreateClient));
         }
 
-        private static void CreateClient((IViewManager viewManager, IReceiptPrinter) arg)
+        private static async void CreateClient((IViewManager viewManager, IReceiptPrinter) arg)
         {
             try
             {
-                CreateClient(arg.viewManager);
+                await CreateClient(arg.viewManager);
             }
             catch (Exception e)
             {
