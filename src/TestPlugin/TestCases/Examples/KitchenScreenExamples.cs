@@ -9,14 +9,14 @@ namespace TestPlugin.TestCases.Examples
 {
 	public static class KitchenScreenExamples
 	{
-		private static List<Guid> сlosedOrderIds;
+		private static List<Guid> _closedOrderIds;
 
 		// Examples of work with kitchen screens
 
 		//Listeners
 		public static void ChangeOrderSubscribeSafe(Stack<IDisposable> subscriptions)
 		{
-			сlosedOrderIds = PluginContext.Operations.GetOrders()
+			_closedOrderIds = PluginContext.Operations.GetOrders()
 				.Where(item => item.Status == OrderStatus.Closed)
 				.Select(item => item.Id)
 				.ToList();
@@ -25,7 +25,7 @@ namespace TestPlugin.TestCases.Examples
 				.Where(entity => !(entity.Entity is IDeliveryOrder))
 				.Where(entity => entity.Entity.Status == OrderStatus.Closed)
 				.Select(entity => entity.Entity)
-				.Do(order => сlosedOrderIds.Add(order.Id))
+				.Do(order => _closedOrderIds.Add(order.Id))
 				.Subscribe(
 					order =>
 					{
