@@ -61,7 +61,7 @@ namespace TestPlugin.Tests
                 var sink = EventSink.Capture();
                 OldExamples.SampleDelivery(_subscriptions);
                 OrderExamples.OrderChanged(_subscriptions);
-                DeliveryExamples.CatchingTransferDeliveryDrderToTimeToCookStatus(_subscriptions);
+                DeliveryExamples.CatchingTransferDeliveryOrderToTimeToCookStatus(_subscriptions);
 
                 front.Run("order 1");
                 Assert.DoesNotContain("DeliveryOrderChanged", sink.Messages);

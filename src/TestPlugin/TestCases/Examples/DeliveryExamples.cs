@@ -12,7 +12,7 @@ namespace TestPlugin.TestCases.Examples
         /// Отлов перехода из статуса "Ожидается" и "Подтвержден" в статус "Готовится"
         /// </summary>
         /// <param name="subscriptions"></param>
-        public static void CatchingTransferDeliveryDrderToTimeToCookStatus(Stack<IDisposable> subscriptions)
+        public static void CatchingTransferDeliveryOrderToTimeToCookStatus(Stack<IDisposable> subscriptions)
         {
             subscriptions.Push(Observable.Select(PluginContext.Notifications.DeliveryOrderChanged, item => item.Entity)
                 .Subscribe((IDeliveryOrder order) =>
