@@ -19,9 +19,9 @@ namespace TestPlugin
         /// </summary>
         public IKernel Kernel { get; private set; }
 
-        public NinjectController(NinjectModule modul)
+        public NinjectController(NinjectModule module)
         {
-            Module = modul;
+            Module = module;
             ResetModule();
         }
 

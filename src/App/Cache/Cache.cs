@@ -31,7 +31,7 @@ namespace TestPlugin.App.Cache
         /// <summary>
         ///     Файловый кеш
         /// </summary>
-        private FileCache FileCahe => new FileCache(FolderPath, false, CleanInterval);
+        private FileCache FileCache => new FileCache(FolderPath, false, CleanInterval);
 
         /// <summary>
         ///     Время на которое будут сохранены данные
@@ -44,7 +44,7 @@ namespace TestPlugin.App.Cache
 
         public void Clear()
         {
-            FileCahe.Flush(RegionName);
+            FileCache.Flush(RegionName);
 
             Logger?.Information(
                 "Cache call '{Method}' \nfrom '{RegionName}'",
@@ -58,7 +58,7 @@ namespace TestPlugin.App.Cache
         /// <param name="key">ключ</param>
         public void Remove(string key)
         {
-            FileCahe.Remove(key, RegionName);
+            FileCache.Remove(key, RegionName);
 
             Logger?.Information(
                 "Cache call '{Method}' with key '{Key}' \nfrom '{RegionName}'",
@@ -73,7 +73,7 @@ namespace TestPlugin.App.Cache
         /// <returns>коллекция ключей представленных строкой</returns>
         public IEnumerable<string> GetKeys()
         {
-            return FileCahe.GetKeys(RegionName);
+            return FileCache.GetKeys(RegionName);
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace TestPlugin.App.Cache
         /// <returns>Словарь всех пар ключ / значение</returns>
         public IDictionary<string, TValue> GetAll()
         {
-            return FileCahe.GetValues(GetKeys(), RegionName)
+            return FileCache.GetValues(GetKeys(), RegionName)
                            .ToDictionary(kv => kv.Key, kv => kv.Value as string)
                            .GetWithoutNull()
                            .ToDictionary(
@@ -100,7 +100,7 @@ namespace TestPlugin.App.Cache
         /// <returns>Coрохраняемый объект</returns>
         public TValue Get(string key)
         {
-            var jsonValue = FileCahe.Get(key, RegionName)
+            var jsonValue = FileCache.Get(key, RegionName)
                                    ?.ToString();
 
             if (string.IsNullOrWhiteSpace(jsonValue))
@@ -120,7 +120,7 @@ namespace TestPlugin.App.Cache
         {
             var jsonValue = JsonConvert.SerializeObject(value, JsonSerializerSettings);
 
-            FileCahe.Set(key, jsonValue, AbsoluteExpiration, RegionName);
+            FileCache.Set(key, jsonValue, AbsoluteExpiration, RegionName);
 
             Logger?.Information(
                 "Cache call '{Method}' with key '{Key}' \nvalue: {@Value}\nfrom '{RegionName}'",
@@ -136,7 +136,7 @@ namespace TestPlugin.App.Cache
         /// <param name="key">ключ</param>
         public bool Contains(string key)
         {
-            return FileCahe.Contains(key, RegionName);
+            return FileCache.Contains(key, RegionName);
         }
 
         /// <summary>
