@@ -87,7 +87,7 @@ namespace TestPlugin.TestCases.Examples
                                                                                   {
                                                                                       IOrder order = GetOrder(param.viewManager);
 
-                                                                                      IOrderGuestItem orderGuestItem = GetGuests(param.viewManager, order);
+                                                                                      IOrderGuestItem orderGuestItem = GetGuest(param.viewManager, order);
 
                                                                                       PluginContext.Operations.DeleteOrderGuest(
                                                                                           order,
@@ -192,7 +192,7 @@ namespace TestPlugin.TestCases.Examples
             
             subscriptions.Push(
                                PluginContext.Notifications.CafeSessionClosing.Subscribe(
-                                   atrs =>
+                                   args =>
                                    {
                                        Log.Information("CafeSessionClosing");
                                    }));
@@ -222,7 +222,7 @@ namespace TestPlugin.TestCases.Examples
         }
         
         
-        public static IOrderGuestItem GetGuests(IViewManager viewManager, IOrder order)
+        public static IOrderGuestItem GetGuest(IViewManager viewManager, IOrder order)
         {
             
             List<string> items = order.Guests.Select(item => $"№{item.Id}").ToList();
@@ -290,13 +290,13 @@ namespace TestPlugin.TestCases.Examples
                                                                                         "iikoCard",
                                                                                         StringComparison.OrdinalIgnoreCase));
 
-                                       var phone = arg.order.GetCustomer();
+                                       var customer = arg.order.GetCustomer();
                                        
-                                       if (phone != null)
+                                       if (customer != null)
                                        {
                                            var additionalData = new IikoCard51PaymentItemAdditionalData
                                                                 {
-                                                                    Credential = phone.Emails
+                                                                    Credential = customer.Emails
                                                                                       .FirstOrDefault(item => item.IsMain)
                                                                                       ?.Value,
                                                                     SearchScope = IikoCard51SearchScope.Global
